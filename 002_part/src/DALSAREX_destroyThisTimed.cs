@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public partial class DALSAREX_destroyThisTimed : MonoBehaviour
+{
+    /// <summary>
+    /// Default lifetime is five seconds.
+    /// </summary>
+    public DALSAREX_destroyThisTimed() => destroyTime = 5;
+    /// <summary>
+    /// Countdown begins at Start, not when the object spawns.
+    /// </summary>
+    public virtual void Start() => Destroy(gameObject, destroyTime);
+    public virtual void Main() { }
+}
