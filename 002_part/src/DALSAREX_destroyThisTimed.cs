@@ -5,6 +5,10 @@ using UnityEngine;
 public partial class DALSAREX_destroyThisTimed : MonoBehaviour
 {
     /// <summary>
+    /// Seconds from Start until the object is destroyed. A prefab can set it.
+    /// </summary>
+    public float destroyTime;
+    /// <summary>
     /// Default lifetime is five seconds.
     /// </summary>
     public DALSAREX_destroyThisTimed() => destroyTime = 5;
