@@ -12,6 +12,7 @@ public class ArrowScript : MonoBehaviour
     private Rigidbody2D rb;
     private BoxCollider2D boxCollider;
     private bool flying;
+    private bool dropped;
 
     private void Awake()
     {
@@ -42,7 +43,7 @@ public class ArrowScript : MonoBehaviour
         flying = true;
     }
 
-    //the thrower died holding it: it just falls and hurts no one
+    //the thrower died holding it: it just falls, hurts no one and lands on what is solid
     public void DropArrow()
     {
         rb.simulated = true;
@@ -50,6 +51,7 @@ public class ArrowScript : MonoBehaviour
         rb.velocity = Vector2.zero;
         boxCollider.enabled = true;
         flying = false;
+        dropped = true;
     }
 
     private void FixedUpdate()
@@ -62,7 +64,7 @@ public class ArrowScript : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (!flying || other.GetComponent<ArrowScript>() != null)
+        if ((!flying && !dropped) || other.GetComponent<ArrowScript>() != null)
         {
             return;
         }
@@ -71,6 +73,10 @@ public class ArrowScript : MonoBehaviour
         PlayerControl player = other.GetComponentInParent<PlayerControl>();
         if (enemy != null || player != null)
         {
+            if (!flying)
+            {
+                return;
+            }
             //the movement box on the character root is not a body part
             if ((enemy != null && other.gameObject == enemy.gameObject) || (player != null && other.gameObject == player.gameObject))
             {
@@ -88,7 +94,7 @@ public class ArrowScript : MonoBehaviour
             return;
         }
 
-        if (playerWeapon && TakeCollectable(other.gameObject))
+        if (flying && playerWeapon && TakeCollectable(other.gameObject))
         {
             return;
         }
@@ -161,6 +167,7 @@ public class ArrowScript : MonoBehaviour
     private void Stop()
     {
         flying = false;
+        dropped = false;
         rb.velocity = Vector2.zero;
         rb.isKinematic = true;
         if (name == "Bomb")
