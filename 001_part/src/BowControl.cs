@@ -141,6 +141,7 @@ public class BowControl : MonoBehaviour
 
         AudioManager.Instance.PlayFireArrowSound();
         newArrow.Shoot(force);
+        newArrow = null;
     }
 
     private void SetLineRendPositionsAndOffsetArrow(Vector3 midOffset)
