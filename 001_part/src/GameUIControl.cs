@@ -520,6 +520,7 @@ public class GameUIControl : MonoBehaviour
         Time.timeScale = 1;
         PlayerPrefs.SetInt("coins", coins);
         PlayerPrefs.Save();
+        EnemyControl.UnfreezeEnemy();
         EnemyControl.OnDeath -= OnEnemyDeath;
         if (!isMultiplayer)
         {
