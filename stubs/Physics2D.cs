@@ -56,6 +56,7 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             touching.RemoveWhere(p => p.Item1.destroyed || p.Item2.destroyed);
+            List<Collider2D> all = Engine.Live<Collider2D>().ToList();
             foreach (Rigidbody2D body in Engine.Live<Rigidbody2D>().ToList())
             {
                 if (!Moving(body)) continue;
@@ -65,7 +66,7 @@ namespace UnityEngine
                 for (int i = 0; i < steps && Moving(body); i++)
                 {
                     body.position += body.velocity * dt / steps;
-                    Contacts(body, now);
+                    Contacts(body, all, now);
                 }
                 touching.RemoveWhere(p => (p.Item1.gameObject == body.gameObject || p.Item2.gameObject == body.gameObject) && !now.Contains(p));
             }
@@ -74,14 +75,13 @@ namespace UnityEngine
         static bool Moving(Rigidbody2D body) =>
             body != null && body.simulated && !body.isKinematic && body.gameObject.activeInHierarchy;
 
-        static void Contacts(Rigidbody2D body, HashSet<(Collider2D, Collider2D)> now)
+        static void Contacts(Rigidbody2D body, List<Collider2D> all, HashSet<(Collider2D, Collider2D)> now)
         {
-            List<Collider2D> all = Engine.Live<Collider2D>().Where(c => c.enabled).ToList();
             foreach (Collider2D own in body.gameObject.components.OfType<Collider2D>().ToList())
                 foreach (Collider2D other in all)
                 {
                     if (!own.enabled || !Moving(body)) return;
-                    if (other.destroyed || !other.enabled || other.transform.root == own.transform.root) continue;
+                    if (other.destroyed || !other.enabled || !other.gameObject.activeInHierarchy || other.transform.root == own.transform.root) continue;
                     var (a, ha) = own.Box();
                     var (b, hb) = other.Box();
                     float ox = ha.x + hb.x - Math.Abs(a.x - b.x), oy = ha.y + hb.y - Math.Abs(a.y - b.y);
