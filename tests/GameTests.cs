@@ -149,7 +149,7 @@ public class GameTests : IDisposable
             EnemyControl next = Enemy("Enemy " + n);
             Assert.True(next.useBow);
             Run("wait 0.5");
-            if (n >= 4) Assert.Null(Engine.FindAny("Enemy " + (n - 3)));
+            if (n >= 3) Assert.Null(Engine.FindAny(n == 3 ? "Enemy" : "Enemy " + (n - 3)));   // the scene's own enemy is the oldest
             for (int k = Math.Max(1, n - 2); k <= n; k++) Assert.NotNull(Engine.FindAny("Enemy " + k));
             Kill(next);
         }
@@ -258,6 +258,9 @@ public class GameTests : IDisposable
         Assert.Equal(100, Player.health);
         Assert.False(Active("Enemy"));
         Assert.NotNull(Enemy("Enemy 2"));
+        for (int n = 2; n <= 4; n++) { Kill(Enemy("Enemy " + n)); Run("wait 1.6"); }
+        Assert.Null(Engine.FindAny("Enemy 2"));   // a continued game still keeps only the last three
+        Assert.NotNull(Engine.FindAny("Enemy 3"));
 
         WaitFor(() => Active("GameOverMenu"));
         Run("wait 0.6");

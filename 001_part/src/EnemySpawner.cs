@@ -46,6 +46,7 @@ public class EnemySpawner : MonoBehaviour
         {
             enemyNumber = 0;
             enemiesOnScene[0] = previousEnemy;
+            nextEnemyIndex = 1;
         }
         else
         {
@@ -124,9 +125,9 @@ public class EnemySpawner : MonoBehaviour
         // Negative x mirrors the enemy to face the player.
         newEnemy.transform.localScale = new Vector3(-0.375f, 0.375f, 0.375f);
 
-        // From the 4th enemy on, the oldest slot is removed. Its bow goes first, since it was
+        // Once the ring is full, the oldest slot is removed. Its bow goes first, since it was
         // detached from the body on death.
-        if (enemyNumber > 3 && !destroyAfterSpawn && !GameUIControl.isContinue)
+        if (enemiesOnScene[nextEnemyIndex] != null && !destroyAfterSpawn)
         {
             EnemyControl previousEnemeyControl = enemiesOnScene[enemyIndexToDestroy].GetComponent<EnemyControl>();
             if(previousEnemeyControl.bow != null)
