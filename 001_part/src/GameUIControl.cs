@@ -412,6 +412,10 @@ public class GameUIControl : MonoBehaviour
                 coinDisplay.text = coins.ToString();
                 PlayerPrefs.SetInt("coins", coins);
             }
+            else
+            {
+                return;
+            }
         }
         else
         {
@@ -451,8 +455,12 @@ public class GameUIControl : MonoBehaviour
                 PlayerPrefs.SetInt("coins", coins);
                 ActivateShield();
             }
+            else
+            {
+                return;
+            }
         }
-        else
+        else if (!player.shield.activeSelf)
         {
             freeShieldLeft--;
             if (freeShieldLeft <= 0)
@@ -463,6 +471,10 @@ public class GameUIControl : MonoBehaviour
             freeShieldDisplay.text = freeShieldLeft.ToString();
             PlayerPrefs.SetInt("usedFreeShield", freeShieldLeft);
             ActivateShield();
+        }
+        else
+        {
+            return;
         }
         PlayServicesScript.IncrementUsedItems();
         PlayServicesScript.IncrementUseShield100Times();
@@ -485,8 +497,12 @@ public class GameUIControl : MonoBehaviour
                 PlayerPrefs.SetInt("coins", coins);
                 FreezeEnemy();
             }
+            else
+            {
+                return;
+            }
         }
-        else
+        else if (!ice.activeSelf)
         {
             freeFreezeLeft--;
             if (freeFreezeLeft <= 0)
@@ -497,6 +513,10 @@ public class GameUIControl : MonoBehaviour
             freeFreezeDisplay.text = freeFreezeLeft.ToString();
             PlayerPrefs.SetInt("usedFreeFreeze", freeFreezeLeft);
             FreezeEnemy();
+        }
+        else
+        {
+            return;
         }
         PlayServicesScript.IncrementUsedItems();
         PlayServicesScript.IncrementIce100Times();
