@@ -95,7 +95,7 @@ public class BowControl : MonoBehaviour
     {
         if (newArrow != null)
         {
-            Destroy(newArrow);
+            Destroy(newArrow.gameObject);
         }
     }
 
