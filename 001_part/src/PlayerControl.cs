@@ -133,7 +133,7 @@ public class PlayerControl : MonoBehaviour
                 }
                 else if (Input.GetMouseButton(0))//aim
                 {
-                    if (Vector2.Distance(startMousPos, Input.mousePosition) > 50 && !didDraw && canDraw)
+                    if (Vector2.Distance(startMousPos, Input.mousePosition) > 50 && !didDraw && canDraw && startMousPos != Vector2.zero)
                     {
                         didDraw = true;
                         bow.DrawBow(startMousPos);
@@ -153,6 +153,7 @@ public class PlayerControl : MonoBehaviour
                     if (didDraw)
                     {
                         bow.ReleseBow();
+                        canDraw = false;
                         Invoke("EnableDraw",.5f);
                         if (GameUIControl.isTutorial)
                         {
