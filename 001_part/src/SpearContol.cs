@@ -27,6 +27,10 @@ public class SpearContol : MonoBehaviour
 		cam = Camera.main;
 
 		charAnimator.SetLayerWeight(1, 1);
+	}
+
+	void OnEnable()
+	{
 		EnemyControl.OnDeath += DropSpear;
 	}
 
