@@ -4,14 +4,14 @@ using System;
 public class DailyChallangeScript : MonoBehaviour
 {
     private int currentReward;
-    private static bool collected;
+    private bool collected;
 
     public void OnEnable()
     {
         string lastCollect = PlayerPrefs.GetString("lastCollect");
         if (!PlayerPrefs.HasKey("lastCollect"))
         {
-            PlayerPrefs.SetString("lastCollect", ((DayOfWeek)(DateTime.Now.DayOfWeek - 1)).ToString());
+            PlayerPrefs.SetString("lastCollect", ((DayOfWeek)(((int)DateTime.Now.DayOfWeek + 6) % 7)).ToString());
             Debug.Log(PlayerPrefs.GetString("lastCollect"));
             PlayerPrefs.Save();
         }
