@@ -526,6 +526,7 @@ public class GameUIControl : MonoBehaviour
     {
         EnemyControl.FreezeEnemy();
         ice.SetActive(true);
+        CancelInvoke("DeactivateIce");
         Invoke("DeactivateIce",4.0f);
     }
     public void DeactivateIce()

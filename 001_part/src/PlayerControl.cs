@@ -293,6 +293,7 @@ public class PlayerControl : MonoBehaviour
     public void ActivateShield()
     {
         shield.SetActive(true);
+        CancelInvoke("DeactivateShield");
         Invoke("DeactivateShield", 6.0f);
     }
     void DeactivateShield()
