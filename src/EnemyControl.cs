@@ -117,8 +117,8 @@ public class EnemyControl : MonoBehaviour
         {
             // A random world point left of centre becomes the draw point, and one right of centre
             // becomes the fixed aim point. Both are converted to screen pixels.
-            startPos = (Vector2)cam.WorldToScreenPoint(new Vector3(Random.Range(-7f, -2f), Random.Range(1f, 5f), 0));
-            endPos = (Vector2)cam.WorldToScreenPoint(new Vector3(Random.Range(2f, 7f), Random.Range(1f, 5f), 0));
+            startPos = cam.WorldToScreenPoint(new Vector3(Random.Range(-7f, -2f), Random.Range(1f, 5f), 0));
+            endPos = cam.WorldToScreenPoint(new Vector3(Random.Range(2f, 7f), Random.Range(1f, 5f), 0));
             bow.DrawBow(startPos);
             didDraw = true;
         }
@@ -128,8 +128,8 @@ public class EnemyControl : MonoBehaviour
     {
         if (isAlive && PlayerControl.isAlive && !GameUIControl.isTutorial)
         {
-            startPos = (Vector2)cam.WorldToScreenPoint(new Vector3(Random.Range(-7f, -2f), Random.Range(1f, 5f), 0));
-            endPos = (Vector2)cam.WorldToScreenPoint(new Vector3(Random.Range(2f, 7f), Random.Range(1f, 5f), 0));
+            startPos = cam.WorldToScreenPoint(new Vector3(Random.Range(-7f, -2f), Random.Range(1f, 5f), 0));
+            endPos = cam.WorldToScreenPoint(new Vector3(Random.Range(2f, 7f), Random.Range(1f, 5f), 0));
             spearCtrl.DrawSpear(startPos);
             didDraw = true;
         }
@@ -262,7 +262,7 @@ public class EnemyControl : MonoBehaviour
                 AudioManager.Instance.PlayHeadshotSound();
                 // 100 damage empties full health, so a headshot always kills.
                 _damage = 100;
-                EnemyArrowControl.Instance.ShowHeadshotText((Vector2)transform.Find("Head").position);
+                EnemyArrowControl.Instance.ShowHeadshotText(transform.Find("Head").position);
                 if (!GameUIControl.isMultiplayer)
                 {
                     PlayServicesScript.IncrementHeadshots();

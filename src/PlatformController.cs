@@ -21,7 +21,7 @@ public class PlatformController : MonoBehaviour {
         {
             if (!gotDown)//move down
             {
-                thisRb.MovePosition(Vector2.MoveTowards((Vector2)transform.position, downPos, speed * Time.deltaTime));
+                thisRb.MovePosition(Vector2.MoveTowards(transform.position, downPos, speed * Time.deltaTime));
                 if (thisRb.position.y <= -3.5f)
                 {
                     gotDown = true;
@@ -29,7 +29,7 @@ public class PlatformController : MonoBehaviour {
             }
             else//move up
             {
-                thisRb.MovePosition(Vector2.MoveTowards((Vector2)transform.position, upPos, speed * Time.deltaTime));
+                thisRb.MovePosition(Vector2.MoveTowards(transform.position, upPos, speed * Time.deltaTime));
                 if (thisRb.position.y >= 2f)
                 {
                     gotDown = false;
