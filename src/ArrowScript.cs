@@ -107,8 +107,7 @@ public class ArrowScript : MonoBehaviour
 
     private void HitEnemy(EnemyControl enemy, Collider2D hitObject)
     {
-        Vector2 force = rb.velocity;
-        enemy.TakeDamage(gameObject, force, hitObject, PlayerControl.damageToDeal);
+        enemy.TakeDamage(gameObject, rb.velocity, hitObject, PlayerControl.damageToDeal);
         if (GameUIControl.isTutorial)
         {
             GameUIControl.StopTutorial();
@@ -123,8 +122,7 @@ public class ArrowScript : MonoBehaviour
             Stop();
             return;
         }
-        Vector2 force = rb.velocity;
-        player.TakeDamage(force, hitObject, GameUIControl.isMultiplayer ? PlayerControl.damageToDeal : damage);
+        player.TakeDamage(rb.velocity, hitObject, GameUIControl.isMultiplayer ? PlayerControl.damageToDeal : damage);
         Stick(hitObject);
     }
 

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 [Serializable]
-public partial class DALSAREX_destroyThisTimed : MonoBehaviour
+public class DALSAREX_destroyThisTimed : MonoBehaviour
 {
     /// <summary>
     /// Seconds from Start until the object is destroyed. A prefab can set it.

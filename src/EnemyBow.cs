@@ -108,8 +108,7 @@ public class EnemyBow : MonoBehaviour
     {
         if (force.magnitude < 20 && !GameUIControl.isTutorial)
         {
-            Vector2 dir = force.normalized;
-            force = dir * 20;
+            force = force.normalized * 20;
         }
 
         if(force.x > 0)
