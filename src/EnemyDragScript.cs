@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 
 /// <summary>
-/// Forwards UI drag events to the enemy set in EnemyControl.Start. No enemy must be registered
+/// Forwards UI drag events to the enemy set in EnemyControl.Start. An enemy must be registered
 /// before a drag starts.
 /// </summary>
 public class EnemyDragScript : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler 
